@@ -216,6 +216,17 @@ public class controls : MonoBehaviour {
 				objCar.GetComponent<AudioSource>().pitch = objCar.GetComponent<AudioSource>().pitch - 0.01f;
 			}
 		}
+		
+		// After the game has started, standing idle for 10 s shows the reset button.
+		if (isGameStart && !isAccelerate && objCar.motorSpeed < 0.1f) {
+			idleTime += Time.deltaTime;
+			if (idleTime >= 10f && !isPlayerStuck) {
+				isPlayerStuck = true;
+				goResetBtn.SetActive(true);
+			}
+		} else {
+			idleTime = 0f;
+		}
 	}
 	
 	public void popupButtonsDown(ObserverTouch source) {
