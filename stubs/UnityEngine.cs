@@ -134,7 +134,7 @@ namespace UnityEngine {
 	}
 
 	/// <summary>Positions add up along the hierarchy; parents' rotation and scale are not applied to them.</summary>
-	public class Transform : Component {
+	public class Transform : Component, IEnumerable {
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
@@ -146,6 +146,7 @@ namespace UnityEngine {
 			newParent?.children.Add(this);
 		}
 		public Transform root => parent == null ? this : parent.root;
+		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 		public Vector3 position {
 			get => parent == null ? localPosition : parent.position + localPosition;
 			set => localPosition = parent == null ? value : value - parent.position;
