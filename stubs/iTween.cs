@@ -68,7 +68,7 @@ public class iTween : MonoBehaviour {
 		elapsed += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		float t = time > 0 ? Mathf.Clamp(elapsed / time, 0, 1) : 1;
 		float eased = easeType == EaseType.easeInBack ? t * t * (2.70158f * t - 1.70158f) : t;
-		value = from + (to - from) * eased;
+		value = t < 1 ? from + (to - from) * eased : to;
 		if (t < 1) return;
 		Destroy(this);
 		if (args["oncomplete"] is string message) {
