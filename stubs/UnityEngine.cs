@@ -204,7 +204,7 @@ namespace UnityEngine {
 		public static int captureFramerate;
 	}
 
-	public enum RuntimePlatform { Android, LinuxPlayer }
+	public enum RuntimePlatform { Android }
 
 	public static class Application {
 		public static string loadedLevelName { get; internal set; }
@@ -372,8 +372,10 @@ namespace UnityEngine {
 		}
 
 		/// <summary>One frame: Start, drag, Update, LateUpdate, coroutines and invokes, then a pending load.</summary>
+		static float FrameLength() => Time.captureFramerate > 0 ? 1f / Time.captureFramerate : frameTime;
+
 		public static void Frame() {
-			float dt = Time.captureFramerate > 0 ? 1f / Time.captureFramerate : frameTime;
+			float dt = FrameLength();
 			if (Time.captureFramerate == 0) deadline = Math.Max(deadline, clock.Elapsed.TotalSeconds) + dt;
 			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
@@ -399,8 +401,7 @@ namespace UnityEngine {
 		}
 
 		public static void Wait(float seconds) {
-			float dt = Time.captureFramerate > 0 ? 1f / Time.captureFramerate : frameTime;
-			for (int i = Math.Max(1, (int)Math.Round(seconds / dt)); i > 0; i--) Frame();
+			for (int i = Math.Max(1, (int)Math.Round(seconds / FrameLength())); i > 0; i--) Frame();
 		}
 
 		internal static void Step(MonoBehaviour behaviour, IEnumerator routine) {
