@@ -357,12 +357,11 @@ namespace UnityEngine {
 		static MonoBehaviour[] Running() => objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<MonoBehaviour>()).Where(b => b.enabled).ToArray();
 
 		static void StartPending() {
-			foreach (MonoBehaviour behaviour in Running()) {
-				if (!behaviour.started && behaviour.isActiveAndEnabled && !behaviour.destroyed) {
-					behaviour.started = true;
-					Call(behaviour, "Start");
-				}
-			}
+			Each(Running(), b => {
+				if (b.started) return;
+				b.started = true;
+				Call(b, "Start");
+			});
 		}
 
 		static void Each(MonoBehaviour[] behaviours, Action<MonoBehaviour> action) {
@@ -371,16 +370,16 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>One frame: Start, drag, Update, LateUpdate, coroutines and invokes, then a pending load.</summary>
 		static float FrameLength() => Time.captureFramerate > 0 ? 1f / Time.captureFramerate : frameTime;
 
+		/// <summary>One frame: Start, drag, Update, LateUpdate, coroutines and invokes, then a pending load.</summary>
 		public static void Frame() {
 			float dt = FrameLength();
 			if (Time.captureFramerate == 0) deadline = Math.Max(deadline, clock.Elapsed.TotalSeconds) + dt;
 			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			StartPending();
-			if (held != null && Touchable(held)) held.SendMessage("OnMouseDrag");
+			Drag();
 			Each(Running(), b => Call(b, "Update"));
 			Each(Running(), b => Call(b, "LateUpdate"));
 			Each(Running(), b => {
@@ -440,6 +439,10 @@ namespace UnityEngine {
 		/// <summary>The pointer moves; the object pressed gets OnMouseDrag now and each frame until released.</summary>
 		public static void MoveMouse(Vector3 to) {
 			Input.mousePosition = to;
+			Drag();
+		}
+
+		static void Drag() {
 			if (held != null && Touchable(held)) held.SendMessage("OnMouseDrag");
 		}
 
