@@ -254,9 +254,11 @@ public class controls : MonoBehaviour {
 				AllSoundOn();
 			}
 			
-			// Restarts the real-time clock stopped on pause; without this the level time freezes
-			// after the first pause.
-			stopWatch.Start();
+			// Restarts the real-time clock stopped on pause once the game has started; without this
+			// the level time freezes after the first pause.
+			if (isGameStart) {
+				stopWatch.Start();
+			}
 			gameplay.isPaused		= false;
 			
 			// If a truck was unlocked during play, its popup is scaled back open once the settings
@@ -747,7 +749,7 @@ public class controls : MonoBehaviour {
 			auBreak.Play();
 		}
 
-		if(auTruckReverse.isPlaying) {
+		if(!isGearFwd) {
 			auTruckReverse.Play();
 		}
 	}

@@ -128,6 +128,7 @@ public class gameplay : MonoBehaviour {
             isLoading=true;
             popupLoading.SetActive(true);
             Application.LoadLevel("levelsel");
+            return;
         }
         // Any collider whose name is not listed below is ignored.
         if (!(name == "btnLCDone")) {
@@ -300,16 +301,16 @@ public class gameplay : MonoBehaviour {
             levelScore += 800;
         }
         int totalScore;
-        // Because this branch takes every run of levelTime seconds or more, every faster run falls
-        // through to the final else. For example, truck 2 on a level stored as 60 s and 500 points
-        // gives 66 s and 700. A 70 s run scores 700, and a 50 s run scores 700 + 175 = 875.
+        // A run of levelTime seconds or more scores levelScore; a faster run adds a bonus that grows
+        // as it beats the time by 5%, 10% and 15%. For example, truck 2 on a level stored as 60 s and
+        // 500 points gives 66 s and 700. A 70 s run scores 700, and a 50 s run scores 700 + 595 = 1295.
         if ((int)objControls.tsTotalTime.TotalSeconds >= (levelTime))
             totalScore = levelScore;
-        else if ((int)objControls.tsTotalTime.TotalSeconds > ((levelTime) + (int)(levelTime * 0.05f)))
+        else if ((int)objControls.tsTotalTime.TotalSeconds < ((levelTime) - (int)(levelTime * 0.15f)))
             totalScore = levelScore + (int)(levelScore * 0.85f);
-        else if ((int)objControls.tsTotalTime.TotalSeconds > ((levelTime) + (int)(levelTime * 0.10f)))
+        else if ((int)objControls.tsTotalTime.TotalSeconds < ((levelTime) - (int)(levelTime * 0.10f)))
             totalScore = levelScore + (int)(levelScore * 0.75f);
-        else if ((int)objControls.tsTotalTime.TotalSeconds > ((levelTime) + (int)(levelTime * 0.15f)))
+        else if ((int)objControls.tsTotalTime.TotalSeconds < ((levelTime) - (int)(levelTime * 0.05f)))
             totalScore = levelScore + (int)(levelScore * 0.65f);
         else
             totalScore = levelScore + (int)(levelScore * 0.25f);

@@ -228,10 +228,10 @@ public class GameTests {
 	public void G9_FinishScoresAndUnlocksTheNextLevelForThisTruck() {
 		Play("load gameplay", "finish");
 		Assert.Equal(0, Time.timeScale);
-		Assert.Equal("Level Score\n625", Text("popuplevelcleared/bg_data/lblScore"));
-		Assert.Equal("Total Score\n625", Text("popuplevelcleared/bg_data/lblTotalScore"));
-		Assert.Equal(625, PlayerPrefs.GetInt("totalscore"));
-		Assert.Equal(625, Social.reportedScores[CommonFunctions.gpHighScoresId]);
+		Assert.Equal("Level Score\n925", Text("popuplevelcleared/bg_data/lblScore"));
+		Assert.Equal("Total Score\n925", Text("popuplevelcleared/bg_data/lblTotalScore"));
+		Assert.Equal(925, PlayerPrefs.GetInt("totalscore"));
+		Assert.Equal(925, Social.reportedScores[CommonFunctions.gpHighScoresId]);
 		Assert.Equal("no", CommonFunctions.getGameDictionaryData("level1player0locked"));
 		Assert.Equal("yes", CommonFunctions.getGameDictionaryData("level1player1locked"));
 		AssertButtonLoads("btnLCDone", "gameplay");
@@ -384,8 +384,9 @@ public class GameTests {
 		Assert.Equal("Level Score\n500", Text("popuplevelcleared/bg_data/lblScore"));
 		Unlock("playertruck1locked");
 		Play("truck 1", "load gameplay", "finish");
-		Assert.Equal("Level Score\n750", Text("popuplevelcleared/bg_data/lblScore"));
-		Assert.Equal("Total Score\n1250", Text("popuplevelcleared/bg_data/lblTotalScore"));
+		// Truck 1 makes it 2 s and 600 points; an instant run beats that by over 15%, for the top bonus, 85%.
+		Assert.Equal("Level Score\n1110", Text("popuplevelcleared/bg_data/lblScore"));
+		Assert.Equal("Total Score\n1610", Text("popuplevelcleared/bg_data/lblTotalScore"));
 	}
 
 	[Fact]
@@ -394,6 +395,6 @@ public class GameTests {
 		Assert.Null(Shown("popuplevelfailed"));
 		Play("load gameplay", "crash", "finish");
 		Assert.Null(Shown("popuplevelcleared"));
-		Assert.Equal(625, PlayerPrefs.GetInt("totalscore"));
+		Assert.Equal(925, PlayerPrefs.GetInt("totalscore"));
 	}
 }
