@@ -46,7 +46,7 @@ public class gameplay : MonoBehaviour {
         if (Mainmenu.isFromMenu) {
             // Arriving from the menu stops the menu's background sound object. The flag is cleared
             // so a retry or next level, which reloads this scene, does not look for it again.
-            Destroy(GameObject.Find("sndbg").gameObject);
+            Destroy(GameObject.Find("sndbg"));
             Mainmenu.isFromMenu=false;
         }
         isPaused=false;
@@ -64,11 +64,9 @@ public class gameplay : MonoBehaviour {
         // The interstitial is loaded at scene start so the failed and cleared screens can show it.
         AdmobCall.instance.StartInterstitialAd();
         AdmobCall.instance.LoadInterstitialAd();
-        ObserverCollider[] array = this.allColliders;
-        for (int i = 0; i < array.Length; i++) {
-            ObserverCollider observerCollider = array[i];
-            observerCollider.TouchDown += new ObserverColliderTouchEventHandler(this.processButtonsDown);
-            observerCollider.TouchUp += new ObserverColliderTouchEventHandler(this.processButtonsUp);
+        foreach (ObserverCollider observerCollider in this.allColliders) {
+            observerCollider.TouchDown += this.processButtonsDown;
+            observerCollider.TouchUp += this.processButtonsUp;
         }
         // Levels outside 0 to 29 get no props, but tracks must still hold an entry for
         // selectedLevel.
@@ -86,9 +84,9 @@ public class gameplay : MonoBehaviour {
         this.cars[carselection.selectedCar].transform.position = carStartPos;
         this.cars[carselection.selectedCar].transform.rotation = GameObject.Find("level" + (levelselection.selectedLevel + 1) + "/_startpos").transform.localRotation;
         SmoothFollow.target = this.cars[carselection.selectedCar].transform;
-        GameObject gameObject = GameObject.Find("level" + (levelselection.selectedLevel + 1) + "/endpos").gameObject;
-        this.finishPos.transform.localPosition = gameObject.transform.position;
-        this.finishPos.transform.rotation = gameObject.transform.rotation;
+        GameObject endPos = GameObject.Find("level" + (levelselection.selectedLevel + 1) + "/endpos");
+        this.finishPos.transform.localPosition = endPos.transform.position;
+        this.finishPos.transform.rotation = endPos.transform.rotation;
         this.LvlFail = GameObject.Find("camGUI/sndLevelFail").GetComponent<AudioSource>();
         this.LvlCmptd = GameObject.Find("camGUI/sndLevelcmptd").GetComponent<AudioSource>();
     }
@@ -131,15 +129,15 @@ public class gameplay : MonoBehaviour {
             return;
         }
         // Any collider whose name is not listed below is ignored.
-        if (!(name == "btnLCDone")) {
-            if (!(name == "btnLCRestart")) {
-                if (!(name == "btnLCHome")) {
-                    if (!(name == "btnLFHome")) {
-                        if (!(name == "btnLFReset")) {
-                            if (!(name == "btnLFLevels")) {
-                                if (!(name == "btnTruckUnlockDone")) {
-                                    if (!(name == "btnGameEndHome")) {
-                                        if (!(name == "btnGameEndRestart")) {
+        if (name != "btnLCDone") {
+            if (name != "btnLCRestart") {
+                if (name != "btnLCHome") {
+                    if (name != "btnLFHome") {
+                        if (name != "btnLFReset") {
+                            if (name != "btnLFLevels") {
+                                if (name != "btnTruckUnlockDone") {
+                                    if (name != "btnGameEndHome") {
+                                        if (name != "btnGameEndRestart") {
                                             return;
                                         }
                                         auButton.Play();
@@ -208,22 +206,14 @@ public class gameplay : MonoBehaviour {
             } else if (levelselection.selectedLevel == CommonFunctions.totalLevels-1 && carselection.selectedCar <= 3) {
                 // Time.timeScale is still 0 from showLevelCleared, so these tweens must ignore
                 // time scale.
-                iTween.ScaleTo(this.popupLevelCleared, iTween.Hash(new object[] {
-                        "y",0,"time",0.2f,"easetype",iTween.EaseType.linear,"ignoretimescale",true
-                               }));
+                iTween.ScaleTo(this.popupLevelCleared, iTween.Hash("y", 0, "time", 0.2f, "easetype", iTween.EaseType.linear, "ignoretimescale", true));
                 this.popupLevelsEnd.SetActive(true);
-                iTween.ScaleTo(this.popupLevelsEnd, iTween.Hash(new object[] {
-                        "y",1,"time",0.2f,"easetype",iTween.EaseType.linear,"ignoretimescale",true
-                               }));
+                iTween.ScaleTo(this.popupLevelsEnd, iTween.Hash("y", 1, "time", 0.2f, "easetype", iTween.EaseType.linear, "ignoretimescale", true));
             } else if (carselection.selectedCar == 4 && levelselection.selectedLevel == CommonFunctions.totalLevels-1) {
                 Debug.Log("Total Level:" + levelselection.selectedLevel);
-                iTween.ScaleTo(this.popupLevelCleared, iTween.Hash(new object[] {
-                        "y",0,"time",0.2f,"easetype",iTween.EaseType.linear,"ignoretimescale",true
-                               }));
+                iTween.ScaleTo(this.popupLevelCleared, iTween.Hash("y", 0, "time", 0.2f, "easetype", iTween.EaseType.linear, "ignoretimescale", true));
                 this.popupGameEnd.SetActive(true);
-                iTween.ScaleTo(this.popupGameEnd, iTween.Hash(new object[] {
-                        "y",1,"time",0.2f,"easetype",iTween.EaseType.linear,"ignoretimescale",true
-                               }));
+                iTween.ScaleTo(this.popupGameEnd, iTween.Hash("y", 1, "time", 0.2f, "easetype", iTween.EaseType.linear, "ignoretimescale", true));
             }
         }
     }
@@ -241,9 +231,7 @@ public class gameplay : MonoBehaviour {
         allBtns.SetActive(true);
         popupLevelFailed.SetActive(true);
         LvlFail.Play();
-        iTween.ScaleTo(popupLevelFailed, iTween.Hash(new object[] {
-                "y",1,"time",0.2f,"easetype",iTween.EaseType.linear,"ignoretimescale",true
-                       }));
+        iTween.ScaleTo(popupLevelFailed, iTween.Hash("y", 1, "time", 0.2f, "easetype", iTween.EaseType.linear, "ignoretimescale", true));
         // A failed level always shows 0 and leaves the saved total unchanged.
         GameObject.Find("popuplevelfailed/bg_data/lblScore").GetComponent<TextMesh>().text = "Level Score\n 0";
         GameObject.Find("popuplevelfailed/bg_data/lblTotalScore").GetComponent<TextMesh>().text = "Total Score\n" + PlayerPrefs.GetInt("totalscore");
@@ -267,9 +255,7 @@ public class gameplay : MonoBehaviour {
             tmUnlockTruckMsg.text = "congratulations!\nYou have\nunlocked a new\ntruck\n" + CommonFunctions.getGameDictionaryData("playertruck" + trucknum + "name");
             isTruckUnlocked = true;
             popupUnlockTruck.SetActive(true);
-            iTween.ScaleTo(popupUnlockTruck, iTween.Hash(new object[] {
-                    "y",1,"time",0.2f,"easetype",iTween.EaseType.linear,"ignoretimescale",true
-                           }));
+            iTween.ScaleTo(popupUnlockTruck, iTween.Hash("y", 1, "time", 0.2f, "easetype", iTween.EaseType.linear, "ignoretimescale", true));
             objControls.AllSoundOFF();
         } else {
             showLevelCleared();
@@ -304,21 +290,21 @@ public class gameplay : MonoBehaviour {
         // A run of levelTime seconds or more scores levelScore; a faster run adds a bonus that grows
         // as it beats the time by 5%, 10% and 15%. For example, truck 2 on a level stored as 60 s and
         // 500 points gives 66 s and 700. A 70 s run scores 700, and a 50 s run scores 700 + 595 = 1295.
-        if ((int)objControls.tsTotalTime.TotalSeconds >= (levelTime))
+        if ((int)objControls.tsTotalTime.TotalSeconds >= levelTime)
             totalScore = levelScore;
-        else if ((int)objControls.tsTotalTime.TotalSeconds < ((levelTime) - (int)(levelTime * 0.15f)))
+        else if ((int)objControls.tsTotalTime.TotalSeconds < levelTime - (int)(levelTime * 0.15f))
             totalScore = levelScore + (int)(levelScore * 0.85f);
-        else if ((int)objControls.tsTotalTime.TotalSeconds < ((levelTime) - (int)(levelTime * 0.10f)))
+        else if ((int)objControls.tsTotalTime.TotalSeconds < levelTime - (int)(levelTime * 0.10f))
             totalScore = levelScore + (int)(levelScore * 0.75f);
-        else if ((int)objControls.tsTotalTime.TotalSeconds < ((levelTime) - (int)(levelTime * 0.05f)))
+        else if ((int)objControls.tsTotalTime.TotalSeconds < levelTime - (int)(levelTime * 0.05f))
             totalScore = levelScore + (int)(levelScore * 0.65f);
         else
             totalScore = levelScore + (int)(levelScore * 0.25f);
         // Both branches leave the stored total increased by this level's score.
         if (!PlayerPrefs.HasKey("totalscore")) {
-            PlayerPrefs.SetInt("totalscore", (int)totalScore);
+            PlayerPrefs.SetInt("totalscore", totalScore);
         } else {
-            PlayerPrefs.SetInt("totalscore", (PlayerPrefs.GetInt("totalscore") + totalScore));
+            PlayerPrefs.SetInt("totalscore", PlayerPrefs.GetInt("totalscore") + totalScore);
         }
         // The leaderboard gets the saved running total, not this level's score. It is sent only on
         // Android, and the result is only logged.
@@ -343,9 +329,7 @@ public class gameplay : MonoBehaviour {
         GameObject.Find("popuplevelcleared/bg_data/lblTime").GetComponent<TextMesh>().text = "Time - " + objControls.dispTime.text;
         // ignoretimescale is required here because Time.timeScale was set to 0 above, and the
         // tween would not advance without it.
-        iTween.ScaleTo(popupLevelCleared, iTween.Hash(new object[] {
-                "y",1,"time",0.2f,"easetype",iTween.EaseType.linear,"ignoretimescale",true
-                       }));
+        iTween.ScaleTo(popupLevelCleared, iTween.Hash("y", 1, "time", 0.2f, "easetype", iTween.EaseType.linear, "ignoretimescale", true));
         AdmobCall.instance.ShowInterstitialAd();
     }
 }
