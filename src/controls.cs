@@ -681,11 +681,8 @@ public class controls : MonoBehaviour {
 		setButtonMaterials("button");
 	}
 	
-	/// <summary>
-	/// The parameter shadows the field of the same name; the array passed in is the one toggled.
-	/// </summary>
-	public void EnableColliders(bool isEnable, ObserverCollider[] allColliders) {
-		foreach(ObserverCollider _touch in allColliders)
+	public void EnableColliders(bool isEnable, ObserverCollider[] colliders) {
+		foreach(ObserverCollider _touch in colliders)
 		{
 			_touch.GetComponent<Collider>().enabled 	= isEnable;
 		}

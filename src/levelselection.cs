@@ -170,10 +170,10 @@ public class levelselection : MonoBehaviour {
         }
     }
 	
-	void showAllButtons(bool isHide)
+	void showAllButtons(bool isShow)
     {
 		
-        allbut.SetActive(isHide);
+        allbut.SetActive(isShow);
 		SetLevels();
     }
 }
