@@ -41,7 +41,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void L1_OpeningLevelSelectShowsTheTrucksLocks() {
+	public void OpeningLevelSelectShowsTheTrucksLocks() {
 		Time.timeScale = 0;
 		gameplay.isPaused = gameplay.isGameStopped = true;
 		Unlock("level1player1locked");
@@ -60,7 +60,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void L2_OnlyAnUnlockedLevelLoadsAndTapsWhileLoadingAreIgnored() {
+	public void OnlyAnUnlockedLevelLoadsAndTapsWhileLoadingAreIgnored() {
 		Play("load levelsel", "tap 1");
 		Assert.True(Playing("auButton"));
 		Assert.Null(Shown("popupLoading"));
@@ -72,7 +72,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void L3_NextAndPrevSlideThePages() {
+	public void NextAndPrevSlideThePages() {
 		Play("load levelsel", "tap btnNext", "wait 1");
 		Assert.Equal(-32, X("page0"));
 		Assert.Equal(0, X("page1"));
@@ -87,7 +87,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void L4_BackOrEscapeGoesToTruckSelection() {
+	public void BackOrEscapeGoesToTruckSelection() {
 		Play("load levelsel");
 		AssertButtonLoads("btnBack", "trucksel");
 		Play("load levelsel", "key Escape", "keyup Escape", "wait 0.1");
@@ -95,7 +95,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G1_AStartedLevelHasTheTruckAtItsStart() {
+	public void AStartedLevelHasTheTruckAtItsStart() {
 		Unlock("playertruck2locked");
 		Play("load menu", "truck 2");
 		levelselection.selectedLevel = 11;
@@ -115,7 +115,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G2_AcceleratingDrivesAndStartsTheRealTimeClock() {
+	public void AcceleratingDrivesAndStartsTheRealTimeClock() {
 		Time.captureFramerate = 0;
 		Play("load gameplay", "wait 0.3");
 		Assert.Equal("00:00", Text("lblTime"));
@@ -126,7 +126,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G3_CameraButtonSwitchesToTheTopViewAtTheTrucksHeight() {
+	public void CameraButtonSwitchesToTheTopViewAtTheTrucksHeight() {
 		Unlock("playertruck3locked");
 		Play("truck 3", "load gameplay", "tap btnCamera");
 		Assert.False(Controls.camMain.enabled);
@@ -138,7 +138,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G4_ReverseGearDrivesBackwards() {
+	public void ReverseGearDrivesBackwards() {
 		Play("load gameplay", "tap btnGearBox");
 		Assert.False(controls.isGearFwd);
 		Assert.True(Controls.camReverse.enabled);
@@ -153,7 +153,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G5_PauseFreezesPlayUntilContinueOrALoad() {
+	public void PauseFreezesPlayUntilContinueOrALoad() {
 		Play("load gameplay", "down btnAccelerate", "wait 0.5", "up btnAccelerate", "tap btnPause");
 		Assert.True(gameplay.isPaused);
 		Assert.Equal(0, Time.timeScale);
@@ -174,7 +174,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G6_SettingsAreMarkedAppliedAndSaved() {
+	public void SettingsAreMarkedAppliedAndSaved() {
 		Play("load gameplay", "tap btnPause", "tap btnControl0", "tap btnSide1", "tap btnsensitivityplus", "tap btnSound");
 		Assert.Equal(0, PlayerPrefs.GetInt("GameControl"));
 		Assert.Equal(1, PlayerPrefs.GetInt("GameControlSide"));
@@ -196,7 +196,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G7_ReturningFromTheBackgroundPausesUnlessTheLevelEnded() {
+	public void ReturningFromTheBackgroundPausesUnlessTheLevelEnded() {
 		Play("load gameplay", "down btnAccelerate", "wait 0.5", "background");
 		Assert.False(Controls.stopWatch.IsRunning);
 		Assert.Null(Shown("popupSettings"));
@@ -210,7 +210,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G8_CrashShowsTheFailedPopupAndItsButtons() {
+	public void CrashShowsTheFailedPopupAndItsButtons() {
 		PlayerPrefs.SetInt("totalscore", 300);
 		Play("load gameplay", "crash");
 		Assert.Equal("Level Score\n 0", Text("popuplevelfailed/bg_data/lblScore"));
@@ -225,7 +225,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G9_FinishScoresAndUnlocksTheNextLevelForThisTruck() {
+	public void FinishScoresAndUnlocksTheNextLevelForThisTruck() {
 		Play("load gameplay", "finish");
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal("Level Score\n925", Text("popuplevelcleared/bg_data/lblScore"));
@@ -244,8 +244,8 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G10_TheLastLevelUnlocksTheNextTruckAndEndsTheGame() {
-		levelselection.selectedLevel = 29;
+	public void TheLastLevelUnlocksTheNextTruckAndEndsTheGame() {
+		levelselection.selectedLevel = CommonFunctions.totalLevels - 1;
 		Play("load gameplay", "finish");
 		Assert.Equal("no", CommonFunctions.getGameDictionaryData("playertruck1locked"));
 		Assert.EndsWith("Van", Text("lblMessage"));
@@ -268,7 +268,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G11_EscapeLeavesForLevelSelectUnlessPaused() {
+	public void EscapeLeavesForLevelSelectUnlessPaused() {
 		Play("load gameplay", "tap btnPause", "key Escape", "keyup Escape", "wait 0.1");
 		Assert.Equal("gameplay", Application.loadedLevelName);
 		Play("tap btnContinue", "key Escape", "keyup Escape", "wait 0.1");
@@ -276,7 +276,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G12_StandingIdleTenSecondsShowsTheResetButton() {
+	public void StandingIdleTenSecondsShowsTheResetButton() {
 		Play("load gameplay", "wait 11");
 		Assert.Null(Shown("btnRestartGame"));
 		Play("down btnAccelerate", "wait 0.2", "up btnAccelerate", "wait 9");
@@ -290,7 +290,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G13_HornAndAmbienceStartOnTimeButNotWhileStopped() {
+	public void HornAndAmbienceStartOnTimeButNotWhileStopped() {
 		Play("load gameplay", "wait 2.1");
 		Assert.True(Playing("sndIndustrial0"));
 		Assert.False(Playing("sndIndustrial1"));
@@ -303,7 +303,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G14_FailedAndClearedButtonsCanBeTurnedOff() {
+	public void FailedAndClearedButtonsCanBeTurnedOff() {
 		Play("load gameplay", "crash");
 		gameplay.Instance.ActiveAndDeactiveBtns(false);
 		Play("tap btnLFHome");
@@ -314,7 +314,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void P1_TheMenuMusicIsKeptOnceAndNotFromGameplay() {
+	public void TheMenuMusicIsKeptOnceAndNotFromGameplay() {
 		Play("load menu", "load levelsel", "load menu");
 		Assert.Single(Host.roots, root => root.name == "sndbg");
 		Play("load gameplay", "load menu");
