@@ -68,7 +68,6 @@ namespace UnityEngine {
 		internal bool keep;
 		internal readonly List<Component> components = new List<Component>();
 		public Transform transform { get; }
-		public GameObject gameObject => this;
 		public GameObject(string name) {
 			this.name = name;
 			transform = AddComponent<Transform>();
